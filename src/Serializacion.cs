@@ -49,13 +49,16 @@ namespace DB_Comparer
                 serializador = new XmlSerializer(tObjClase);
                 lector = new StreamReader(rutaArchivo);
                 Object objClase = serializador.Deserialize(lector);
-                // Close runs only on success; when Deserialize throws, the reader is left open.
-                lector.Close();
                 return objClase;
             }
             catch
             {
                 return null;
+            }
+            finally
+            {
+                // Close runs on every path, so a failed load leaves the file free to be written.
+                lector?.Close();
             }
             
         }
