@@ -1,8 +1,6 @@
 namespace DB_Comparer
 {
-    /// <summary>
-    /// One saved comparison: the connection strings of the two databases it compares.
-    /// </summary>
+    // One saved comparison: the connection strings of the two databases it compares.
     public class clsCompareData
     {
         #region Propiedades
