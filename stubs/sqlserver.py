@@ -50,7 +50,6 @@ class Handler(socketserver.StreamRequestHandler):
             self.wfile.write(struct.pack('>BBHHBB', 4, number == len(chunks), len(chunk) + 8, 0, number % 256, 0) + chunk)
 
     def handle(self):
-        database = None
         try:
             while True:
                 kind, body = self.message()
