@@ -77,10 +77,11 @@ namespace DB_Comparer
         public static void TestConnection(string sqlString)
         {
             // The using block closes the connection whether the test succeeds or fails.
-            using (SqlConnection sqlConn = new SqlConnection(sqlString))
+            using (SqlConnection sqlConn = new SqlConnection())
             {
                 try
                 {
+                    sqlConn.ConnectionString = sqlString;
                     sqlConn.Open();
                     MessageBox.Show("Test connection OK", AppName, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                 }

@@ -127,6 +127,7 @@ namespace DB_Comparer.Tests
             // The stand-in listens on 127.0.0.1 alone, so nothing listens on 127.0.0.2 at its port.
             Assert.Equal("Test connection OK", ServidorSql.Mensaje(() => Utilidades.TestConnection(conexion)));
             Assert.Equal("Connection failed... Check your connection string", ServidorSql.Mensaje(() => Utilidades.TestConnection(conexion.Replace("127.0.0.1", "127.0.0.2"))));
+            Assert.Equal("Connection failed... Check your connection string", ServidorSql.Mensaje(() => Utilidades.TestConnection("mal")));
         }
 
         [Fact]
