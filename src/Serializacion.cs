@@ -48,8 +48,7 @@ namespace DB_Comparer
             {
                 serializador = new XmlSerializer(tObjClase);
                 lector = new StreamReader(rutaArchivo);
-                Object objClase = serializador.Deserialize(lector);
-                return objClase;
+                return serializador.Deserialize(lector);
             }
             catch
             {
